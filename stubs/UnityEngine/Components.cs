@@ -1,0 +1,66 @@
+// Stand-in for Unity's Rigidbody, AudioSource, AudioClip, Animation, Camera, Collider, Collision and AssetBundle. There is no physics
+// engine and no sound: a rigidbody moves by its velocity at each fixed step, a sound or an animation plays for its length of game time.
+namespace UnityEngine
+{
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity;
+		public bool useGravity = true;
+		public bool isKinematic;
+
+		internal void Step(float dt)
+		{
+			if (isKinematic) return;
+			if (useGravity) velocity = velocity + new Vector3(0, -9.81f, 0) * dt;
+			transform.position = transform.position + velocity * dt;
+		}
+	}
+
+	public class Collider : Component { }
+
+	public class Collision
+	{
+		public GameObject gameObject;
+		public Collision(GameObject other) { gameObject = other; }
+	}
+
+	public class AudioClip : Object
+	{
+		public float length = 1;
+	}
+
+	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1;
+		public bool mute;
+		public bool loop;
+		public AudioRolloffMode rolloffMode;
+		float playUntil = -1;
+
+		public bool isPlaying { get { return 0 <= playUntil && (loop || Time.time < playUntil); } }
+		public void Play() { if (clip != null) playUntil = Time.time + clip.length; }
+		public void Stop() { playUntil = -1; }
+	}
+
+	public class Animation : Behaviour
+	{
+		public float length = 1;
+		public string playing;
+		float playUntil = -1;
+
+		public bool isPlaying { get { return Time.time < playUntil; } }
+		public bool Play() { return Play("default"); }
+		public bool Play(string name) { playing = name; playUntil = Time.time + length; return true; }
+		public void Stop() { playUntil = -1; }
+	}
+
+	public class Camera : Behaviour { }
+
+	public class AssetBundle : Object
+	{
+		public byte[] bytes;
+	}
+}
