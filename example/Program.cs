@@ -29,7 +29,8 @@ public class Example
 			int n = stage;
 			Player.RegisterScene("stage" + n, () => BuildScene(n));
 		}
-		for (int car = 0; car < 3; car++) Player.RegisterPrefab("Prefabs/DorvotroCar" + car, typeof(Rigidbody), typeof(Car));
+		for (int car = 0; car < 3; car++)
+			Player.RegisterPrefab("Prefabs/DorvotroCar" + car, typeof(Rigidbody), typeof(Car)).GetComponent<Car>().addLife = car == 0 ? 0 : 1;
 		Player.RegisterPrefab("Prefabs/CoinManager", typeof(CoinManager));
 		Player.RegisterPrefab("Prefabs/StarManager", typeof(StarManager));
 		Player.LoadLevel("stage0");
@@ -135,6 +136,12 @@ public class Example
 			break;
 		case "screen":
 			foreach (string d in Player.drawn) Console.WriteLine(d);
+			// the 3D view is not rendered: where the car and the camera stand instead
+			foreach (string tag in new string[] { "Player", "MainCamera" })
+				foreach (GameObject o in GameObject.FindGameObjectsWithTag(tag)) {
+					Vector3 p = o.transform.position;
+					Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "object {0} {1:0.0} {2:0.0} {3:0.0} heading {4:0}", o.name, p.x, p.y, p.z, o.transform.rotation.eulerAngles.y));
+				}
 			break;
 		case "prefs":
 			SortedDictionary<string, int> prefs = new SortedDictionary<string, int>(PlayerPrefs.All);

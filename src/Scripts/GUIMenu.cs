@@ -529,7 +529,7 @@ public class GUIMenu : MonoBehaviour
 		
 		public void Downloaded(string error)
 		{
-				if(0 < error.Length)
+				if(!string.IsNullOrEmpty(error))
 				{
 						Debug.Log("Downloaded down = " + error);
 						return;

@@ -367,6 +367,9 @@ public class MainGUI : MonoBehaviour {
 		Time.timeScale = 1f;
 		
 		LoadResource();
+		for( int i = 0 ; i < downloadFilename.Length ; i ++ ){
+			StartCoroutine(Download(i));
+		}
 		
 		ratioH = Screen.height/800f;
 		NGG.SetRatio( ratioH );

@@ -9,7 +9,7 @@ public class Car : MonoBehaviour {
 	public float maxSpeed = 15f;
 	public float boostSpeed = 10f;
 	public float boostTime = 1f;
-	public float turnRate = 0.1f;	// degrees per metre for each degree of the handle
+	public float turnRate = 0.03f;	// degrees per metre for each degree of the handle
 
 	Vector3 startPosition;
 	Quaternion startRotation;

@@ -14,7 +14,7 @@ public class CarCreator : MonoBehaviour {
 			
 			GameObject obj = (GameObject)Instantiate(Resources.Load("Prefabs/DorvotroCar" + index, typeof(GameObject)));
 			car = obj.GetComponent<Car>();	
-			car.name = "DorvotroCar";
+			car.name = "CliusCar";
 			car.tag = "Player";
 			
 			// 최초값 설정

@@ -372,10 +372,10 @@ public class GameController : MonoBehaviour {
 		
 
 		print("gameTime = "+gameTime+" gold = "+gold);
-		if(GetGameTime() < (int)(gold*100)) { 
+		if(GetGameTime() < (int)(stageData.gold*100)) { 
 			award = Award.GOLD;
 		}
-		else if(GetGameTime() < (int)(silver*100)) { 
+		else if(GetGameTime() < (int)(stageData.silver*100)) { 
 			award = Award.SILVER;
 		}
 		else {
