@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 // The start: does Unity's part for the game. It makes the scenes and prefabs that the editor would hold, runs the
@@ -67,6 +68,10 @@ public class Example
 
 		gc.coin = 3;
 		gc.star = 1;
+		GameObject intro = new GameObject("Intro Camera");
+		intro.AddComponent<Camera>();
+		intro.AddComponent<Animation>();
+		gc.introCamera = intro.AddComponent<CameraController>();
 		GameObject obstacle = new GameObject("Obstacle");
 		obstacle.tag = "sound";
 		obstacle.transform.position = new Vector3(0, 0, 30);
@@ -92,14 +97,16 @@ public class Example
 		return words;
 	}
 
-	static object Argument(string s)
+	// the argument as the type of the receiver's parameter
+	static object Argument(GameObject go, string method, string s)
 	{
-		int i;
-		float f;
-		bool b;
-		if (int.TryParse(s, out i)) return i;
-		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
-		if (bool.TryParse(s, out b)) return b;
+		foreach (Component c in go.GetComponents<Component>())
+			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)) {
+				ParameterInfo[] ps = m.GetParameters();
+				if (m.Name != method || ps.Length != 1) continue;
+				Type t = ps[0].ParameterType;
+				return t.IsEnum ? Enum.Parse(t, s) : Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+			}
 		return s;
 	}
 
@@ -150,7 +157,7 @@ public class Example
 		case "send":
 			GameObject go = GameObject.Find(w[1]);
 			if (go == null) Console.WriteLine("no object " + w[1]);
-			else go.SendMessage(w[2], w.Count > 3 ? Argument(w[3]) : null);
+			else go.SendMessage(w[2], w.Count > 3 ? Argument(go, w[2], w[3]) : null);
 			break;
 		case "collide":
 			GameObject a = GameObject.Find(w[1]), b = GameObject.Find(w[2]);

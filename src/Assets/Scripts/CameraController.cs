@@ -30,7 +30,7 @@ public class CameraController : MonoBehaviour {
 			camera.enabled = false;
 			isPlaying = false;
 
-			GameController gc = (GameController)GameObject.Find("Main Camera").GetComponent(typeof(GameController));
+			GameController gc = (GameController)GameObject.Find("GameController").GetComponent(typeof(GameController));
 			gc.FinishedIntroCamera();
 		}
 	}
