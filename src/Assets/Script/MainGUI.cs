@@ -382,7 +382,7 @@ public class MainGUI : MonoBehaviour {
 		debugText += "\n Start" ;
 
 
-		cdm = new ConfigDataManager();
+		if( cdm == null ) cdm = new ConfigDataManager();
 
 		if( menu != null && !downloadConfigData ){
 			debugText += "\nstart downloadConfigData" ;
