@@ -119,7 +119,6 @@ public class Example
 	{
 		List<string> w = Words(line);
 		if (w.Count == 0) return;
-		int id = w.Count > 3 ? int.Parse(w[3]) : 0;
 		switch (w[0]) {
 		case "tap":
 			Input.Feed(TouchPhase.Began, Number(w, 1), Number(w, 2));
@@ -131,7 +130,7 @@ public class Example
 		case "move":
 		case "up":
 			TouchPhase phase = w[0] == "down" ? TouchPhase.Began : w[0] == "move" ? TouchPhase.Moved : TouchPhase.Ended;
-			Input.Feed(phase, Number(w, 1), Number(w, 2), id);
+			Input.Feed(phase, Number(w, 1), Number(w, 2), w.Count > 3 ? int.Parse(w[3]) : 0);
 			Player.Frame();
 			break;
 		case "key":
@@ -142,6 +141,7 @@ public class Example
 			for (int n = (int)Math.Round(Number(w, 1) * 30); n > 0; n--) Player.Frame();
 			break;
 		case "screen":
+			Console.WriteLine("screen");
 			foreach (string d in Player.drawn) Console.WriteLine(d);
 			// the 3D view is not rendered: where the car and the camera stand instead
 			foreach (string tag in new string[] { "Player", "MainCamera" })
