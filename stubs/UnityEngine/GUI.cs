@@ -65,12 +65,12 @@ namespace UnityEngine
 			return new Rect(c.x - r.width * sx / 2, c.y - r.height * sy / 2, r.width * sx, r.height * sy);
 		}
 
-		static void Record(string what, Rect r)
+		static void Record(string what, Rect r, string more = "")
 		{
 			if (Event.current == null || Event.current.type != EventType.Repaint) return;
 			int angle;
 			Rect s = OnScreen(r, out angle);
-			Player.drawn.Add(string.Format("{0} {1:0} {2:0} {3:0} {4:0}{5}", what, s.x, s.y, s.width, s.height, angle == 0 ? "" : " rot " + angle));
+			Player.drawn.Add(string.Format("{0} {1:0} {2:0} {3:0} {4:0}{5}", what, s.x, s.y, s.width, s.height, angle == 0 ? "" : " rot " + angle) + more);
 		}
 
 		public static void DrawTexture(Rect position, Texture image)
@@ -81,7 +81,11 @@ namespace UnityEngine
 
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image); }
 
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { DrawTexture(position, image); }
+		// the part of the texture shown is kept too
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
+		{
+			Record("texture " + image.name, position, string.Format(" uv {0:0.00} {1:0.00} {2:0.00} {3:0.00}", texCoords.x, texCoords.y, texCoords.width, texCoords.height));
+		}
 
 		public static void Label(Rect position, string text) { Record("label " + text, position); }
 
