@@ -202,17 +202,19 @@ public class JobTests
 	[Fact]
 	public void PauseMenuStopsTimeAndLeads()
 	{
-		Start run = Play(ToStage1 + "tap 1213 71\nwait 0.1\nscreen\nwait 1\nscreen\ntap 482 316\nwait 1\nscreen\ntap 1213 71\ntap 805 316\nwait 0.1\nscreen\n"
+		Start run = Play(ToStage1 + "down 1127 526\nwait 1\nup 1127 526\ntap 1213 71\nwait 0.1\nscreen\nwait 1\nscreen\ntap 482 316\nwait 1\nscreen\ntap 1213 71\ntap 805 316\nwait 0.1\nscreen\n"
 			+ "wait 4\ntap 1213 71\ntap 805 428\nwait 0.1\nscreen\ntap 558 647\nwait 0.1\nscreen\ntap 482 316\ntap 1213 71\ntap 482 428\nwait 0.5\nscreen\n");
 		string Time(int i) { return string.Join(",", run.Screen(i).Where(l => l.Contains("PlayTime"))); }
 		Assert.True(Has(run.Screen(0), "button Game/bttn_continue_001"));
 		Assert.Equal(Time(0), Time(1));
 		Assert.NotEqual(Time(1), Time(2));
+		Assert.True(Car(run.Screen(0), 4) > 1);
 		Assert.True(Has(run.Screen(3), "texture Count2"));
+		Assert.True(Has(run.Screen(3), "object CliusCar 0.0 0.0 0.0 heading 0"));
 		Assert.True(Has(run.Screen(4), "texture optionBG"));
 		Assert.True(Has(run.Screen(5), "texture PlayTimeNumber"));
 		Assert.True(Has(run.Screen(6), "texture Theme/newtheme_back_001"));
-		Assert.False(Has(run.Screen(6), "object CliusCar"));
+		Assert.False(run.Screen(6).Any(l => l.StartsWith("object ") && !l.StartsWith("object Main Camera")));
 	}
 
 	[Fact]
