@@ -48,12 +48,11 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public float length = 1;
-		public string playing;
 		float playUntil = -1;
 
 		public bool isPlaying { get { return Time.time < playUntil; } }
 		public bool Play() { return Play("default"); }
-		public bool Play(string name) { playing = name; playUntil = Time.time + length; return true; }
+		public bool Play(string name) { playUntil = Time.time + length; return true; }
 		public void Stop() { playUntil = -1; }
 	}
 

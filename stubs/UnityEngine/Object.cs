@@ -70,7 +70,6 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public bool activeSelf { get { return active; } }
 
 		public void SetActive(bool value)
 		{
