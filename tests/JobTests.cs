@@ -47,7 +47,7 @@ public class JobTests
 		using (Server s = ConfigServer("[Link]\nURL=http://link.example/\npath=http://link.example/button.png\n")) {
 			s.Add("button.png", "png");
 			Start run = Play("wait 1\ntap 640 590\nwait 0.2\nscreen\ntap 180 735\nwait 0.2\nscreen\ntap 347 612\nwait 0.2\nscreen\ntap 180 735\n"
-				+ "tap 961 614\nwait 0.2\nscreen\ntap 818 647\ntap 752 620\nwait 0.2\nscreen\ntap 180 735\nwait 0.2\nscreen\ntap 266 529\ntap 1184 527\nkey Escape\n", s, Config);
+				+ "tap 961 614\nwait 0.2\nscreen\ntap 818 647\ntap 1147 606\nwait 0.2\nscreen\ntap 180 735\nwait 0.2\nscreen\ntap 266 529\ntap 1184 527\nkey Escape\n", s, Config);
 			string[] pages = { "texture Theme/newtheme_back_001", "texture mainBg", "texture Garage/garage_back_001", "texture optionBG", "texture CreditBG", "texture mainBg" };
 			for (int i = 0; i < pages.Length; i++) Assert.True(Has(run.Screen(i), pages[i]), pages[i]);
 			Assert.Contains("url: http://link.example/\n", run.output);
@@ -114,7 +114,7 @@ public class JobTests
 	{
 		using (Server s = ConfigServer("", "MovieURL01\thttp://movie.example/01\r\n")) {
 			Start run = Play(ToThemes + "send GameController SetMode PURCHASE_THEME\nwait 0.1\nscreen\ntap 535 382\ntap 180 735\nwait 0.1\nscreen\ntap 180 735\nwait 0.1\n"
-				+ "tap 752 620\nwait 0.1\nscreen\ntap 180 735\nwait 0.1\nscreen\n", s);
+				+ "tap 1147 606\nwait 0.1\nscreen\ntap 180 735\nwait 0.1\nscreen\n", s);
 			Assert.True(Has(run.Screen(0), "texture PurchaseBG1"));
 			Assert.Contains("url: http://movie.example/01\n", run.output);
 			Assert.True(Has(run.Screen(1), "texture Theme/newtheme_back_001"));
@@ -265,17 +265,17 @@ public class JobTests
 	}
 
 	[Fact]
-	public void NewerThemeIsDownloadedIntoTheDataFolder()
+	public void NewerThemesAreDownloadedIntoTheDataFolder()
 	{
-		using (Server s = ConfigServer("", "Theme2\t3\r\n")) {
-			s.Add("PC_CappuccinoTheme2.unity3d", "bundle 2");
-			s.Add("PC_CappuccinoTheme3.unity3d", "bundle 3");
-			string data = Saved("Theme2", 1);
-			Start run = Play("wait 1\nscreen\ntap 743 459\nwait 0.5\nprefs\nsend GameController StartThemeDownload PC_CappuccinoTheme3\nwait 0.5\nscreen\nprefs\n", s, null, data);
+		using (Server s = ConfigServer("", "Theme1\t5\r\nTheme2\t3\r\nTheme3\t6\r\nTheme5\t2\r\n")) {
+			foreach (int n in new[] { 1, 2, 3, 4, 5 }) s.Add("PC_CappuccinoTheme" + n + ".unity3d", "bundle " + n);
+			string data = Saved("Theme2", 1, "Theme3", 4, "Theme5", 1);
+			Start run = Play("wait 1\nscreen\ntap 743 459\nwait 0.5\nprefs\nsend GameController StartThemeDownload PC_CappuccinoTheme4\nwait 0.5\nscreen\nprefs\n", s, null, data);
 			Assert.True(Has(run.Screen(0), "texture DownloadConfirmBG"));
-			Assert.Equal("bundle 2", File.ReadAllText(Path.Combine(data, "PC_CappuccinoTheme2.unity3d")));
-			Assert.Contains("pref Theme2 = 3", run.output);
-			Assert.Equal("bundle 3", File.ReadAllText(Path.Combine(data, "PC_CappuccinoTheme3.unity3d")));
+			foreach (int n in new[] { 2, 3, 5 }) Assert.Equal("bundle " + n, File.ReadAllText(Path.Combine(data, "PC_CappuccinoTheme" + n + ".unity3d")));
+			Assert.False(File.Exists(Path.Combine(data, "PC_CappuccinoTheme1.unity3d")));
+			Assert.Contains("pref Theme2 = 3\npref Theme3 = 6\npref Theme5 = 2\n", run.output);
+			Assert.Equal("bundle 4", File.ReadAllText(Path.Combine(data, "PC_CappuccinoTheme4.unity3d")));
 			Assert.Equal(1, run.Pref("Theme1"));
 			Assert.False(Has(run.Screen(1), "button  0 0 1280 800"));
 		}

@@ -468,7 +468,7 @@ public class GUIMenu : MonoBehaviour
 						PlayBtSound();
 				}
 				JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(507f, 594f, 73f, 25f), txCreditButton);
-				if (JALDERA.Button(NGGUI.LAYOUT.LayoutRT, new Rect(520f, 594f, 100, 50), null, ratioH))
+				if (JALDERA.Button(NGGUI.LAYOUT.LayoutCT, new Rect(520f, 594f, 100, 50), null, ratioH))
 				{
 						gui.SetMode(MainGUI.GUIMode.CREDIT);
 				}
@@ -610,6 +610,13 @@ public class GUIMenu : MonoBehaviour
 		}
 		private void DownloadedTheme (string error)
 		{
+				string key = "Theme" + downloadTheme;
+				string description = gui.GetConfigData(key);
+				if(description != null)
+				{
+						int i = int.Parse(description);
+						PlayerPrefs.SetInt(key, i);
+				}
 				print("DownloadedTheme : " + error);
 				print("showThemeAfterDownload : " + showThemeAfterDownload);
 				wantDownloadThemeList.Remove(downloadTheme);
@@ -621,13 +628,6 @@ public class GUIMenu : MonoBehaviour
 						CheckExist();
 						if(showThemeAfterDownload)
 								gui.SetMode(MainGUI.GUIMode.THEME);
-				}
-				string key = "Theme" + downloadTheme;
-				string description = gui.GetConfigData(key);
-				if(description != null)
-				{
-						int i = int.Parse(description);
-						PlayerPrefs.SetInt(key, i);
 				}
 		}
 		private void SetPurchaseTheme(int themeNumber)

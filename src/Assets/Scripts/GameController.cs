@@ -134,7 +134,7 @@ public class GameController : MonoBehaviour {
 	}
 	
 	public int GetThemeSize() {
-		return stageDatas.Length/10;	
+		return stageDatas.Length/5;	
 	}
 
 	GameState state = GameState.PLAY;	
