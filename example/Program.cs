@@ -163,6 +163,7 @@ public class Example
 			GameObject a = GameObject.Find(w[1]), b = GameObject.Find(w[2]);
 			if (a == null || b == null) Console.WriteLine("no object " + (a == null ? w[1] : w[2]));
 			else {
+				if (b.rigidbody != null) b.rigidbody.velocity = a.rigidbody != null ? a.rigidbody.velocity : Vector3.zero;
 				Player.Deliver(a, "OnCollisionEnter", new Collision(b));
 				Player.Deliver(b, "OnCollisionEnter", new Collision(a));
 			}

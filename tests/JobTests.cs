@@ -232,6 +232,17 @@ public class JobTests
 	}
 
 	[Fact]
+	public void SoundsFollowTheSpeedAndTheOptions()
+	{
+		Start run = Play(ToStage1 + "down 1127 526\nwait 0.3\nup 1127 526\ncollide CliusCar Obstacle\nwait 1\ndown 1127 526\nwait 2\nup 1127 526\ncollide CliusCar Obstacle\nwait 1\n"
+			+ "tap 1213 71\ntap 805 428\ntap 738 336\ntap 908 436\ntap 558 647\ntap 482 316\nwait 1\ncollide CliusCar Obstacle\nwait 0.1\n", null, null, Saved("Option.BGM", 2));
+		string[] sounds = run.output.Split('\n').Where(l => l.StartsWith("sound: ") && !l.StartsWith("sound: Sounds/button")).ToArray();
+		float Volume(int i) { return float.Parse(sounds[i].Split(' ').Last(), System.Globalization.CultureInfo.InvariantCulture); }
+		Assert.Equal(new[] { "Sounds/crash", "Sounds/crash", "Sounds/bgm" }, sounds.Select(l => l.Split(' ')[1]));
+		Assert.True(0 < Volume(0) && Volume(0) < Volume(1) && Volume(1) <= 1);
+	}
+
+	[Fact]
 	public void ClearingSavesTheResultAndLeadsOn()
 	{
 		Start run = Play(ToStage1 + "send \"CoinManager(Clone)\" AddCoin 3\nwait 2\nsend GameController ClearLevel\nwait 1\nscreen\nprefs\ntap 721 613\nwait 0.2\nscreen\n");
@@ -268,16 +279,22 @@ public class JobTests
 	public void NewerThemesAreDownloadedIntoTheDataFolder()
 	{
 		using (Server s = ConfigServer("", "Theme1\t5\r\nTheme2\t3\r\nTheme3\t6\r\nTheme5\t2\r\n")) {
-			foreach (int n in new[] { 1, 2, 3, 4, 5 }) s.Add("PC_CappuccinoTheme" + n + ".unity3d", "bundle " + n);
+			foreach (int n in new[] { 1, 3, 4, 5 }) s.Add("PC_CappuccinoTheme" + n + ".unity3d", "bundle " + n);
+			s.Add("PC_CappuccinoTheme2.unity3d", new string('2', 1 << 20));
 			string data = Saved("Theme2", 1, "Theme3", 4, "Theme5", 1);
-			Start run = Play("wait 1\nscreen\ntap 743 459\nwait 0.5\nprefs\nsend GameController StartThemeDownload PC_CappuccinoTheme4\nwait 0.5\nscreen\nprefs\n", s, null, data);
+			Start run = Play("wait 1\nscreen\ntap 743 459\nwait 0.0333\nscreen\nwait 0.0333\nscreen\nwait 0.5\nprefs\n"
+				+ "send GameController StartThemeDownload PC_CappuccinoTheme4\nwait 0.5\nscreen\nprefs\n", s, null, data);
 			Assert.True(Has(run.Screen(0), "texture DownloadConfirmBG"));
-			foreach (int n in new[] { 2, 3, 5 }) Assert.Equal("bundle " + n, File.ReadAllText(Path.Combine(data, "PC_CappuccinoTheme" + n + ".unity3d")));
+			float Bar(int i) { return float.Parse(run.Screen(i).First(l => l.StartsWith("texture DownloadBar")).Split(' ')[4]); }
+			Assert.True(Has(run.Screen(1), "texture DownloadPopup"));
+			Assert.True(0 < Bar(1) && Bar(1) < Bar(2));
+			Assert.Equal(1 << 20, new FileInfo(Path.Combine(data, "PC_CappuccinoTheme2.unity3d")).Length);
+			foreach (int n in new[] { 3, 5 }) Assert.Equal("bundle " + n, File.ReadAllText(Path.Combine(data, "PC_CappuccinoTheme" + n + ".unity3d")));
 			Assert.False(File.Exists(Path.Combine(data, "PC_CappuccinoTheme1.unity3d")));
 			Assert.Contains("pref Theme2 = 3\npref Theme3 = 6\npref Theme5 = 2\n", run.output);
 			Assert.Equal("bundle 4", File.ReadAllText(Path.Combine(data, "PC_CappuccinoTheme4.unity3d")));
 			Assert.Equal(1, run.Pref("Theme1"));
-			Assert.False(Has(run.Screen(1), "button  0 0 1280 800"));
+			Assert.False(Has(run.Screen(3), "button  0 0 1280 800"));
 		}
 	}
 

@@ -40,38 +40,6 @@ public class PartTests
 	static Texture Art(string name) { return (Texture)Resources.Load(name, typeof(Texture2D)); }
 
 	[Fact]
-	public void SoundsFollowTheSpeedAndTheOptions()
-	{
-		GameObject rock = new GameObject("Rock") { tag = "sound" };
-		Rigidbody body = rock.AddComponent<Rigidbody>();
-		body.useGravity = false;
-		body.velocity = new Vector3(3, 0, 0);
-		AudioSource crash = rock.AddComponent<AudioSource>();
-		crash.clip = (AudioClip)Resources.Load("Sounds/crash", typeof(AudioClip));
-		rock.AddComponent<CollisionController>();
-		rock.AddComponent<SoundEnvironment>();
-		GameObject music = new GameObject("BGM") { tag = "sound" };
-		AudioSource bgm = music.AddComponent<AudioSource>();
-		bgm.clip = crash.clip;
-		music.AddComponent<SoundBGM>();
-		GameController gc = new GameObject("GameController").AddComponent<GameController>();
-		Player.Frame();
-		Assert.True(bgm.isPlaying && bgm.loop);
-
-		Player.Deliver(rock, "OnCollisionEnter", new Collision(new GameObject("Car")));
-		Assert.True(crash.isPlaying);
-		Assert.Equal(0.9f, crash.volume, 3);
-
-		gc.GUIOption_ChangedBGM(false);
-		gc.GUIOption_ChangedSound(false);
-		Assert.False(bgm.isPlaying);
-		Assert.True(bgm.mute && crash.mute);
-		crash.Stop();
-		Player.Deliver(rock, "OnCollisionEnter", new Collision(music));
-		Assert.False(crash.isPlaying);
-	}
-
-	[Fact]
 	public void MinimapFollowsTheCarAndSwingbackObjectsRestart()
 	{
 		GameObject car = new GameObject("CliusCar");

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Rigidbody, AudioSource, AudioClip, Animation, Camera, Collider, Collision and AssetBundle. There is no physics
-// engine and no sound: a rigidbody moves by its velocity at each fixed step, a sound or an animation plays for its length of game time.
+// engine and no sound: a rigidbody moves by its velocity at each fixed step, a sound or an animation plays for its length of game time,
+// and a sound played while not muted is reported with its clip and volume.
 namespace UnityEngine
 {
 	public class Rigidbody : Component
@@ -34,14 +35,21 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1;
+		float level = 1;
+		public float volume { get { return level; } set { level = Mathf.Clamp(value, 0, 1); } }
 		public bool mute;
 		public bool loop;
 		public AudioRolloffMode rolloffMode;
 		float playUntil = -1;
 
 		public bool isPlaying { get { return 0 <= playUntil && (loop || Time.time < playUntil); } }
-		public void Play() { if (clip != null) playUntil = Time.time + clip.length; }
+		// Reports each clip played while not muted.
+		public void Play()
+		{
+			if (clip == null) return;
+			playUntil = Time.time + clip.length;
+			if (!mute) Player.report("sound: " + clip.name + " volume " + volume.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+		}
 		public void Stop() { playUntil = -1; }
 	}
 

@@ -1,4 +1,5 @@
 // Stand-in for Unity's WWW: http(s) through HttpClient (which follows the machine's proxy setting), file:// from disk, in the background.
+// So that a run is the same each time, what a download fetched arrives at a fixed 256 KiB a frame: progress rises over frames, then isDone.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,11 +10,16 @@ namespace UnityEngine
 {
 	public class WWW
 	{
+		const int ArrivingPerFrame = 256 * 1024;
 		static HttpClient http = new HttpClient();
 		static List<Task> pending = new List<Task>();
+		static List<WWW> arriving = new List<WWW>();
 
 		string url;
 		long received, total;
+		bool fetched;
+		byte[] fetchedBytes;
+		string fetchedError;
 		Texture2D loadedTexture;
 
 		public string error { get; private set; }
@@ -46,6 +52,7 @@ namespace UnityEngine
 				isDone = true;
 			} else if (url.StartsWith("http://") || url.StartsWith("https://")) {
 				lock (pending) pending.Add(Task.Run(Download));
+				arriving.Add(this);
 			} else {
 				error = "<url> malformed";
 				isDone = true;
@@ -55,32 +62,33 @@ namespace UnityEngine
 		async Task Download()
 		{
 			try {
-				using (HttpResponseMessage response = await http.GetAsync(url, HttpCompletionOption.ResponseHeadersRead)) {
-					total = response.Content.Headers.ContentLength ?? 0;
-					MemoryStream data = new MemoryStream();
-					using (Stream s = await response.Content.ReadAsStreamAsync()) {
-						byte[] buffer = new byte[8192];
-						int n;
-						while ((n = await s.ReadAsync(buffer, 0, buffer.Length)) > 0) {
-							data.Write(buffer, 0, n);
-							received += n;
-						}
-					}
-					if (response.IsSuccessStatusCode) bytes = data.ToArray();
-					else error = (int)response.StatusCode + " " + response.ReasonPhrase;
+				using (HttpResponseMessage response = await http.GetAsync(url)) {
+					byte[] data = await response.Content.ReadAsByteArrayAsync();
+					total = data.Length;
+					if (response.IsSuccessStatusCode) fetchedBytes = data;
+					else fetchedError = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
 			} catch (Exception e) {
-				error = e.Message;
+				fetchedError = e.Message;
 			}
-			isDone = true;
+			fetched = true;
 		}
 
-		// The stand-in finishes the downloads under way before a frame, so that a run is the same each time.
+		// Before each frame: the downloads under way are fetched, and each fetched one arrives by ArrivingPerFrame more.
 		internal static void WaitPending()
 		{
 			Task[] tasks;
 			lock (pending) { tasks = pending.ToArray(); pending.Clear(); }
 			Task.WaitAll(tasks, TimeSpan.FromSeconds(30));
+			foreach (WWW w in arriving.ToArray()) {
+				if (!w.fetched) continue;
+				w.received = Math.Min(w.received + ArrivingPerFrame, w.total);
+				if (w.received < w.total) continue;
+				w.bytes = w.fetchedBytes;
+				w.error = w.fetchedError;
+				w.isDone = true;
+				arriving.Remove(w);
+			}
 		}
 	}
 }
