@@ -129,7 +129,8 @@ public class Example
 		case "down":
 		case "move":
 		case "up":
-			TouchPhase phase = w[0] == "down" ? TouchPhase.Began : w[0] == "move" ? TouchPhase.Moved : TouchPhase.Ended;
+		case "cancel":
+			TouchPhase phase = w[0] == "down" ? TouchPhase.Began : w[0] == "move" ? TouchPhase.Moved : w[0] == "up" ? TouchPhase.Ended : TouchPhase.Canceled;
 			Input.Feed(phase, Number(w, 1), Number(w, 2), w.Count > 3 ? int.Parse(w[3]) : 0);
 			Player.Frame();
 			break;

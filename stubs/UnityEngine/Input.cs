@@ -45,7 +45,7 @@ namespace UnityEngine
 		{
 			for (int i = touches.Count - 1; 0 <= i; i--) {
 				Touch t = touches[i];
-				if (t.phase == TouchPhase.Ended) touches.RemoveAt(i);
+				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) touches.RemoveAt(i);
 				else { t.phase = TouchPhase.Stationary; touches[i] = t; }
 			}
 			foreach (Touch t in fed) {
