@@ -184,6 +184,8 @@ public class JobTests
 		Assert.True(Has(run.Screen(6), "label 0 11"));
 		string camera = run.Screen(6).First(l => l.StartsWith("object Main Camera")), car = run.Screen(6).First(l => l.StartsWith("object CliusCar"));
 		Assert.NotEqual(car.Split(' ').Last(), run.Screen(7).First(l => l.StartsWith("object Main Camera")).Split(' ').Last());
+		Start canceled = Play(ToStage1 + "down 1127 526 1\nwait 0.5\ncancel 1127 526 1\nscreen\nwait 2\nscreen\n");
+		Assert.True(Car(canceled.Screen(1), 4) - Car(canceled.Screen(0), 4) < 12, "a canceled touch lets go");
 	}
 
 	[Fact]
@@ -278,10 +280,10 @@ public class JobTests
 	[Fact]
 	public void NewerThemesAreDownloadedIntoTheDataFolder()
 	{
-		using (Server s = ConfigServer("", "Theme1\t5\r\nTheme2\t3\r\nTheme3\t6\r\nTheme5\t2\r\n")) {
+		using (Server s = ConfigServer("", "Theme1\t5\r\nTheme2\t3\r\nTheme3\t6\r\nTheme5\t2\r\nTheme6\t7\r\n")) {
 			foreach (int n in new[] { 1, 3, 4, 5 }) s.Add("PC_CappuccinoTheme" + n + ".unity3d", "bundle " + n);
 			s.Add("PC_CappuccinoTheme2.unity3d", new string('2', 1 << 20));
-			string data = Saved("Theme2", 1, "Theme3", 4, "Theme5", 1);
+			string data = Saved("Theme2", 1, "Theme3", 4, "Theme5", 1, "Theme6", 1);
 			Start run = Play("wait 1\nscreen\ntap 743 459\nwait 0.0333\nscreen\nwait 0.0333\nscreen\nwait 0.5\nprefs\n"
 				+ "send GameController StartThemeDownload PC_CappuccinoTheme4\nwait 0.5\nscreen\nprefs\n", s, null, data);
 			Assert.True(Has(run.Screen(0), "texture DownloadConfirmBG"));
@@ -291,7 +293,7 @@ public class JobTests
 			Assert.Equal(1 << 20, new FileInfo(Path.Combine(data, "PC_CappuccinoTheme2.unity3d")).Length);
 			foreach (int n in new[] { 3, 5 }) Assert.Equal("bundle " + n, File.ReadAllText(Path.Combine(data, "PC_CappuccinoTheme" + n + ".unity3d")));
 			Assert.False(File.Exists(Path.Combine(data, "PC_CappuccinoTheme1.unity3d")));
-			Assert.Contains("pref Theme2 = 3\npref Theme3 = 6\npref Theme5 = 2\n", run.output);
+			Assert.Contains("pref Theme2 = 3\npref Theme3 = 6\npref Theme5 = 2\npref Theme6 = 1\n", run.output);
 			Assert.Equal("bundle 4", File.ReadAllText(Path.Combine(data, "PC_CappuccinoTheme4.unity3d")));
 			Assert.Equal(1, run.Pref("Theme1"));
 			Assert.False(Has(run.Screen(3), "button  0 0 1280 800"));

@@ -103,6 +103,8 @@ public class PartTests
 		Assert.Contains("label text 1026 10 100 20", Player.drawn);
 		Assert.Single(Player.drawn, l => l.StartsWith("texture DF/sprite_0"));
 		Assert.Equal(9, Player.drawn.Count(l => l.StartsWith("texture  ")));
+		Assert.Contains("texture  617 270 1 1", Player.drawn);
+		Assert.Contains("texture  519 369 98 1", Player.drawn);
 		Tap(568, 620);
 		Assert.Equal(1, toggled);
 		Assert.False(toggle.enabled);

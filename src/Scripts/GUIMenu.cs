@@ -532,6 +532,7 @@ public class GUIMenu : MonoBehaviour
 				if(!string.IsNullOrEmpty(error))
 				{
 						Debug.Log("Downloaded down = " + error);
+						gui.EndedDownload();
 						return;
 				}
 				PlayerPrefs.SetInt("Theme" + selectedTheme, 1);
@@ -612,7 +613,7 @@ public class GUIMenu : MonoBehaviour
 		{
 				string key = "Theme" + downloadTheme;
 				string description = gui.GetConfigData(key);
-				if(description != null)
+				if(description != null && string.IsNullOrEmpty(error))
 				{
 						int i = int.Parse(description);
 						PlayerPrefs.SetInt(key, i);

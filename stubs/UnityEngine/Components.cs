@@ -69,5 +69,7 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		public byte[] bytes;
+
+		public void Unload(bool unloadAllLoadedObjects) { bytes = null; }
 	}
 }

@@ -70,6 +70,8 @@ public class AssetBundleManager : MonoBehaviour {
 		
 		print("LoadAssetBundle : url " + url);
 		
+		if(bundle != null)
+			bundle.Unload(false);
 		bundle = download.assetBundle;
 		SendMessage("Loaded", true);
 		Debug.Log("LoadAssetBundle bundle: " + bundle);

@@ -391,7 +391,7 @@ public class GameController : MonoBehaviour {
 			
 			GUIMenu guiMenu = GetComponent(typeof(GUIMenu)) as GUIMenu;
 			if(guiMenu != null) {
-				guiMenu.ChangeData(currStage, savedLapTime, (int)award);
+				guiMenu.ChangeData(currStage, GetGameTime(), (int)award);
 			}
 
 		
@@ -498,7 +498,7 @@ public class GameController : MonoBehaviour {
 		if (AdMobManager.isInterstitialReady()) {
 			AdMobManager.DisplayInterstitial();
 		}
-		else {
+		else if(state != GameState.PLAY) {
 			StartCoroutine(DisplayFullAd(0.2f));
 		}
 		
@@ -744,6 +744,7 @@ public class GameController : MonoBehaviour {
  		gui.SetMode(MainGUI.GUIMode.READY);
 		isCountDown = true;
 		readyTime = 0;
+		time = 0;
 	} 
 	
 	public int Stop()

@@ -43,13 +43,13 @@ public class DFStretchImage : DFImage{
 			
 			GUI.DrawTexture(new Rect(r.x, r.y, 1, 1), textures[0]);
 			GUI.DrawTexture(new Rect(r.x+1, r.y, r.width-2,1), textures[1]);
-			GUI.DrawTexture(new Rect(r.x+r.width-2, r.y, 1, 1), textures[2]);
+			GUI.DrawTexture(new Rect(r.x+r.width-1, r.y, 1, 1), textures[2]);
 			GUI.DrawTexture(new Rect(r.x, r.y+1, 1, r.height-2), textures[3]);
 			GUI.DrawTexture(new Rect(r.x+1, r.y+1, r.width-2, r.height-2), textures[4]);
-			GUI.DrawTexture(new Rect(r.x+r.width-2, r.y+1, 1, r.height-2), textures[5]);
-			GUI.DrawTexture(new Rect(r.x, r.y+r.height-2, 1, 1), textures[6]);
-			GUI.DrawTexture(new Rect(r.x+1, r.y+r.height-2, r.width-2, 1), textures[7]);
-			GUI.DrawTexture(new Rect(r.x+r.width-2, r.y+r.height-2, 1, 1), textures[8]);
+			GUI.DrawTexture(new Rect(r.x+r.width-1, r.y+1, 1, r.height-2), textures[5]);
+			GUI.DrawTexture(new Rect(r.x, r.y+r.height-1, 1, 1), textures[6]);
+			GUI.DrawTexture(new Rect(r.x+1, r.y+r.height-1, r.width-2, 1), textures[7]);
+			GUI.DrawTexture(new Rect(r.x+r.width-1, r.y+r.height-1, 1, 1), textures[8]);
 			
 			if(showDebug){
 				Debug.Log("DrawMe : GetDrawRect() = " + GetDrawRect().ToString());

@@ -384,7 +384,7 @@ public class GUIGame : MonoBehaviour
 		int ist = Game.StarManager.starInStage;
 		int isc = Game.StarManager.starForClear;
 		
-		NGG.LabelRatio(NG.NGGUI.LAYOUT.LayoutRT, NGG.RectAdd(rtCoinBG, new Rect(277-txStarIcon.width,12,0,0)), 
+		NGG.LabelRatio(NG.NGGUI.LAYOUT.LayoutRT, NGG.RectAdd(rtCoinBG, new Rect(277-txCoinIcon.width,12,0,0)), 
 			string.Format("{0}/{1}", ic, icc), gsCoin, Color.black);
 		NGG.LabelRatio(NG.NGGUI.LAYOUT.LayoutRT, NGG.RectAdd(rtCoinBG, new Rect(121-txStarIcon.width,12,0,0)), 
 			string.Format("{0}/{1}", ist, isc), gsCoin, Color.black);
@@ -510,7 +510,7 @@ public class GUIGame : MonoBehaviour
 		{
 			var touch = Input.GetTouch(i);
 			var pos = new Vector2(touch.position.x, Screen.height - touch.position.y);
-			if (touch.phase == TouchPhase.Ended)
+			if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 			{
 				TouchEnded(pos, touch.fingerId);
 			}
