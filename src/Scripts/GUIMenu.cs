@@ -100,15 +100,15 @@ public class GUIMenu : MonoBehaviour
 
 		public void ShowDownloadConfirm()
 		{
-				JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(0f, 290f, 726f, 216f), txDownloadConfirmBG);
-				if(JALDERA.Button(NGGUI.LAYOUT.LayoutCT, new Rect(103f, 432f, 154f, 54f), txButtonOK, ratioH))
+				NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(0f, 290f, 726f, 216f), txDownloadConfirmBG);
+				if(NGG.Button(NGGUI.LAYOUT.LayoutCT, new Rect(103f, 432f, 154f, 54f), txButtonOK, ratioH))
 				{
 						PlayBtSound();
 						gui.ShowDownloadConfirm(false);
 						StartThemeListDownload();
 				}
 
-				if(JALDERA.Button(NGGUI.LAYOUT.LayoutCT, new Rect(257f, 432f, 154f, 54f), txButtonCancel, ratioH))
+				if(NGG.Button(NGGUI.LAYOUT.LayoutCT, new Rect(257f, 432f, 154f, 54f), txButtonCancel, ratioH))
 				{
 						PlayBtSound();
 						gui.ShowDownloadConfirm(false);
@@ -161,8 +161,8 @@ public class GUIMenu : MonoBehaviour
 
 		public void ShowPurchaseTheme()
 		{
-				JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(0, 0, 1280, 800), txPurchaseBG[selectedTheme], ratioH);
-				if(JALDERA.Button(NGGUI.LAYOUT.LayoutCT, new Rect(-105f, 356f, 52f, 52f), txPurchaseBtPlay, ratioH))
+				NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(0, 0, 1280, 800), txPurchaseBG[selectedTheme], ratioH);
+				if(NGG.Button(NGGUI.LAYOUT.LayoutCT, new Rect(-105f, 356f, 52f, 52f), txPurchaseBtPlay, ratioH))
 				{
 						string linkURL = gui.GetConfigData(string.Format("MovieURL{0:00}", selectedTheme));
 						gui.DebugPrint(linkURL);
@@ -172,8 +172,8 @@ public class GUIMenu : MonoBehaviour
 						}
 				}
 				if(selectedTheme == bestTheme)
-						JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(-433f, 154f, 117f, 45f), txPurchaseBest, ratioH);
-				if(JALDERA.Button(NGGUI.LAYOUT.LayoutCT, rtButtonBack, txBack, ratioH))
+						NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(-433f, 154f, 117f, 45f), txPurchaseBest, ratioH);
+				if(NGG.Button(NGGUI.LAYOUT.LayoutCT, rtButtonBack, txBack, ratioH))
 				{
 						PlayBtSound();
 						gui.SetMode(MainGUI.GUIMode.THEME);
@@ -181,29 +181,29 @@ public class GUIMenu : MonoBehaviour
 		}
 		public void ShowCoinBar()
 		{
-				if(JALDERA.ButtonRatio(NGGUI.LAYOUT.LayoutCT, new Rect(-187f, 45f, 0f, 0f), txGarage))
+				if(NGG.ButtonRatio(NGGUI.LAYOUT.LayoutCT, new Rect(-187f, 45f, 0f, 0f), txGarage))
 				{
 						gui.SetMode(MainGUI.GUIMode.GARAGE);
 				}
-				JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(79, 45f, 0f, 0f), txTrophyBG);
-				JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(275f, 45f, 0f, 0f), txCoinBG);
-				JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(-80+22f, 73-20f, 0f, 0f), txTotalTrophy);
-				JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(125+22f, 74-20f, 0f, 0f), txTotalCoin);
-				JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(326f, 70-20f, 0f, 0f), txTotalStar);
-				JALDERA.LabelRatio(NGGUI.LAYOUT.LayoutCT, new Rect(-31f, 55f, 0f, 0f), "" + totalTrophy, gsCoin, Color.black);
-				JALDERA.LabelRatio(NGGUI.LAYOUT.LayoutCT, new Rect(178f, 55f, 0f, 0f), "" + totalCoin, gsCoin, Color.black);
-				JALDERA.LabelRatio(NGGUI.LAYOUT.LayoutCT, new Rect(358f, 55f, 0f, 0f), "" + totalStar, gsCoin, Color.black);
+				NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(79, 45f, 0f, 0f), txTrophyBG);
+				NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(275f, 45f, 0f, 0f), txCoinBG);
+				NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(-80+22f, 73-20f, 0f, 0f), txTotalTrophy);
+				NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(125+22f, 74-20f, 0f, 0f), txTotalCoin);
+				NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(326f, 70-20f, 0f, 0f), txTotalStar);
+				NGG.LabelRatio(NGGUI.LAYOUT.LayoutCT, new Rect(-31f, 55f, 0f, 0f), "" + totalTrophy, gsCoin, Color.black);
+				NGG.LabelRatio(NGGUI.LAYOUT.LayoutCT, new Rect(178f, 55f, 0f, 0f), "" + totalCoin, gsCoin, Color.black);
+				NGG.LabelRatio(NGGUI.LAYOUT.LayoutCT, new Rect(358f, 55f, 0f, 0f), "" + totalStar, gsCoin, Color.black);
 		}	
 		public void ShowStage()
 		{
-				JALDERA.SetRatio(ratioH);
-				JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(0, 0, 1280, 800), txStageBG, ratioH);
-				JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(-364f, 42f, 0f, 0f), txStageTitle);
-				JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(-39f, 304f, 0f, 0f), txStageLoad);
+				NGG.SetRatio(ratioH);
+				NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(0, 0, 1280, 800), txStageBG, ratioH);
+				NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(-364f, 42f, 0f, 0f), txStageTitle);
+				NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(-39f, 304f, 0f, 0f), txStageLoad);
 				ShowCoinBar();
 				Texture t = txStageName[selectedTheme - 1];
 
-				JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(161-(1280-t.width)/2, 158f, t.width, t.height), t);
+				NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(161-(1280-t.width)/2, 158f, t.width, t.height), t);
 
 				int w = 208;
 				int h = 208;
@@ -227,9 +227,9 @@ public class GUIMenu : MonoBehaviour
 								ia = arrAward[i];
 
 						if(!clear){
-								JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(startX, startY, w, h), txStageIcon, ratioH);
+								NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(startX, startY, w, h), txStageIcon, ratioH);
 						}else{							
-								if(JALDERA.ButtonRatio(NGGUI.LAYOUT.LayoutCT, new Rect(startX, startY, w, h), txStageIcon))
+								if(NGG.ButtonRatio(NGGUI.LAYOUT.LayoutCT, new Rect(startX, startY, w, h), txStageIcon))
 								{
 										PlayBtSound();
 										selectedStage = num; 
@@ -239,7 +239,7 @@ public class GUIMenu : MonoBehaviour
 						}
 						int x = startX - 50;
 						if(num < 10) x = startX - 40;
-						JALDERA.LabelRatio(NGGUI.LAYOUT.LayoutCT, new Rect(x, startY + 3, 85f, 37f), "" + num, gs, Color.black);
+						NGG.LabelRatio(NGGUI.LAYOUT.LayoutCT, new Rect(x, startY + 3, 85f, 37f), "" + num, gs, Color.black);
 						if(clear)
 						{
 								float px = startX - 6;
@@ -252,27 +252,27 @@ public class GUIMenu : MonoBehaviour
 										coin = 1;							
 								if(PlayerPrefs.GetInt("Star_" + num) == 1)
 										star = 1;							
-								JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(px, py, 130f, 58f), txStageCoinBG);
-								JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(px - 28f, py + 10f, 38f, 39f), txCoins[coin]);
-								JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(px + 20f, py + 8f, 42f, 43f), txStars[star]);
-								JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(startX, startY + 46f - 22f, 0f, 0f), txAward[ia]);
+								NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(px, py, 130f, 58f), txStageCoinBG);
+								NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(px - 28f, py + 10f, 38f, 39f), txCoins[coin]);
+								NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(px + 20f, py + 8f, 42f, 43f), txStars[star]);
+								NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(startX, startY + 46f - 22f, 0f, 0f), txAward[ia]);
 								if(0 < lapTime)
 								{
 										//lap time bar
 										float py1 = startY + 156f + 22f;
-										JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(startX, py1, 0f, 0f), txLapTimeBG);
+										NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(startX, py1, 0f, 0f), txLapTimeBG);
 
 										//laptime
-										JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(startX-44, py1+4f, 38f, 25f), txStageLapTimeText);
+										NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(startX-44, py1+4f, 38f, 25f), txStageLapTimeText);
 										DrawStageLapTime(lapTime, new Rect(startX + w/2 - 130f, py1+4f, 21f, 24f), NGGUI.LAYOUT.LayoutCT);
 								}
 						}else{
-							JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(startX, startY + 45f, 0f, 0f), txStageLock);
+							NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(startX, startY + 45f, 0f, 0f), txStageLock);
 						}
 				}
 				if(1 < selectedTheme)
 				{
-						if(JALDERA.ButtonRatio(NGGUI.LAYOUT.LayoutCT, new Rect(-491f, 407f, 87f, 80f), txPrevious))
+						if(NGG.ButtonRatio(NGGUI.LAYOUT.LayoutCT, new Rect(-491f, 407f, 87f, 80f), txPrevious))
 						{
 								selectedTheme--;
 								SelectedTheme(selectedTheme);
@@ -280,14 +280,14 @@ public class GUIMenu : MonoBehaviour
 				}
 				if(selectedTheme < themeSize && selectedTheme < buyTheme -1 )
 				{
-						if(JALDERA.ButtonRatio(NGGUI.LAYOUT.LayoutCT, new Rect(494, 407f, 87f, 80f), txNext))
+						if(NGG.ButtonRatio(NGGUI.LAYOUT.LayoutCT, new Rect(494, 407f, 87f, 80f), txNext))
 						{
 								selectedTheme++;
 								SelectedTheme(selectedTheme);
 						}
 				}
 
-				if(JALDERA.Button(NGGUI.LAYOUT.LayoutCT, rtButtonBack, txBack, ratioH))
+				if(NGG.Button(NGGUI.LAYOUT.LayoutCT, rtButtonBack, txBack, ratioH))
 				{
 						PlayBtSound();
 						gui.SetMode(MainGUI.GUIMode.THEME);
@@ -308,19 +308,19 @@ public class GUIMenu : MonoBehaviour
 				{
 						temp = -rect.width/2 + col_w/2;
 				}
-				JALDERA.DrawTexture(layout, new Rect(rect.x, rect.y, rect.width, rect.height), GetStageLapTimeTexture(m / 10), ratioH);
-				JALDERA.DrawTexture(layout, new Rect(rect.x + col_adv, rect.y, rect.width, rect.height), GetStageLapTimeTexture(m % 10), ratioH);
-				JALDERA.DrawTexture(layout, new Rect(rect.x + col_adv * 2 + temp, rect.y+6, col_w, col_h), txTimeColon, ratioH);
-				JALDERA.DrawTexture(layout, new Rect(rect.x + col_adv * 2 + gap1, rect.y, rect.width, rect.height), GetStageLapTimeTexture(s / 10), ratioH);
-				JALDERA.DrawTexture(layout, new Rect(rect.x + col_adv * 3 + gap1, rect.y, rect.width, rect.height), GetStageLapTimeTexture(s % 10), ratioH);
-				JALDERA.DrawTexture(layout, new Rect(rect.x + col_adv * 4 + gap1 + temp, rect.y+6, col_w, col_h), txTimeColon, ratioH);
-				JALDERA.DrawTexture(layout, new Rect(rect.x + col_adv * 4 + gap1 * 2, rect.y, rect.width, rect.height), GetStageLapTimeTexture(c / 10), ratioH);
-				JALDERA.DrawTexture(layout, new Rect(rect.x + col_adv * 5 + gap1 * 2, rect.y, rect.width, rect.height), GetStageLapTimeTexture(c % 10), ratioH);
+				NGG.DrawTexture(layout, new Rect(rect.x, rect.y, rect.width, rect.height), GetStageLapTimeTexture(m / 10), ratioH);
+				NGG.DrawTexture(layout, new Rect(rect.x + col_adv, rect.y, rect.width, rect.height), GetStageLapTimeTexture(m % 10), ratioH);
+				NGG.DrawTexture(layout, new Rect(rect.x + col_adv * 2 + temp, rect.y+6, col_w, col_h), txTimeColon, ratioH);
+				NGG.DrawTexture(layout, new Rect(rect.x + col_adv * 2 + gap1, rect.y, rect.width, rect.height), GetStageLapTimeTexture(s / 10), ratioH);
+				NGG.DrawTexture(layout, new Rect(rect.x + col_adv * 3 + gap1, rect.y, rect.width, rect.height), GetStageLapTimeTexture(s % 10), ratioH);
+				NGG.DrawTexture(layout, new Rect(rect.x + col_adv * 4 + gap1 + temp, rect.y+6, col_w, col_h), txTimeColon, ratioH);
+				NGG.DrawTexture(layout, new Rect(rect.x + col_adv * 4 + gap1 * 2, rect.y, rect.width, rect.height), GetStageLapTimeTexture(c / 10), ratioH);
+				NGG.DrawTexture(layout, new Rect(rect.x + col_adv * 5 + gap1 * 2, rect.y, rect.width, rect.height), GetStageLapTimeTexture(c % 10), ratioH);
 		}	
 		public bool ShowCredit()
 		{
-				JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(0, 0, 1280, 800), txCreditBG, ratioH);
-				if(JALDERA.Button(NGGUI.LAYOUT.LayoutCT, rtButtonBack, txBack, ratioH))
+				NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(0, 0, 1280, 800), txCreditBG, ratioH);
+				if(NGG.Button(NGGUI.LAYOUT.LayoutCT, rtButtonBack, txBack, ratioH))
 				{
 							PlayBtSound();
 							gui.SetMode(MainGUI.GUIMode.MAIN_MENU);
@@ -329,7 +329,7 @@ public class GUIMenu : MonoBehaviour
 		}
 		public void ShowTheme()
 		{
-				JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(0, 0, 1280, 800), txThemeBG, ratioH);
+				NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(0, 0, 1280, 800), txThemeBG, ratioH);
 				ShowCoinBar();
 
 				int w = 211;
@@ -356,7 +356,7 @@ public class GUIMenu : MonoBehaviour
 								bool down = ExistTheme(themeNumber);
 								if(themeNumber == 1) down = true;
 
-								if(JALDERA.Button(NGGUI.LAYOUT.LayoutCT, new Rect(posX, posY, w, h), GetThemeImage(themeNumber, down), ratioH))
+								if(NGG.Button(NGGUI.LAYOUT.LayoutCT, new Rect(posX, posY, w, h), GetThemeImage(themeNumber, down), ratioH))
 								{
 										PlayBtSound();
 										selectedTheme = themeNumber;
@@ -375,19 +375,19 @@ public class GUIMenu : MonoBehaviour
 										}
 								}
 						}else{
-								JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(posX, posY, w, h), txTheme[0], ratioH);
+								NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(posX, posY, w, h), txTheme[0], ratioH);
 								if(themeNumber == 0)
 								{
-										JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(posX - 26, posY, 161f, 74f), txThemeUpdateDate, ratioH);
+										NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(posX - 26, posY, 161f, 74f), txThemeUpdateDate, ratioH);
 								}else{
-										JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(posX - 16, posY, 179f, 43f), txThemeCommingSoon, ratioH);
+										NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(posX - 16, posY, 179f, 43f), txThemeCommingSoon, ratioH);
 								}
 						}
-						JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(posX, posY+205, w, 25), GetThemeTitle(themeNumber), ratioH);
+						NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(posX, posY+205, w, 25), GetThemeTitle(themeNumber), ratioH);
 				}
-				JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(0, 728, 12, 12), txThemePage[1], ratioH);
+				NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(0, 728, 12, 12), txThemePage[1], ratioH);
 
-				if(JALDERA.Button(NGGUI.LAYOUT.LayoutCT, rtButtonBack, txBack, ratioH))
+				if(NGG.Button(NGGUI.LAYOUT.LayoutCT, rtButtonBack, txBack, ratioH))
 				{
 						print("show theme");
 						PlayBtSound();
@@ -441,48 +441,48 @@ public class GUIMenu : MonoBehaviour
 
 		public void ShowMainMenu()
 		{
-				JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(0, 0, 1280, 800), txMainBg, ratioH);
-				JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutRT, new Rect(50f, 50f, 191f, 24f), txMainURL, ratioH);
+				NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(0, 0, 1280, 800), txMainBg, ratioH);
+				NGG.DrawTexture(NGGUI.LAYOUT.LayoutRT, new Rect(50f, 50f, 191f, 24f), txMainURL, ratioH);
 				sbStart.Draw();
-				if(JALDERA.Button(NGGUI.LAYOUT.LayoutCT, new Rect(0f, 480f, 208f, 226f), null, ratioH))
+				if(NGG.Button(NGGUI.LAYOUT.LayoutCT, new Rect(0f, 480f, 208f, 226f), null, ratioH))
 				{
 						gui.SetMode(MainGUI.GUIMode.THEME);
 						PlayBtSound();
 				}
 
-				if(linkURL != null && 0 < linkURL.Length && txButtonOrigin != null && JALDERA.Button(NGGUI.LAYOUT.LayoutCT, new Rect(-374f, 487f, 242f, 85f), txButtonOrigin, ratioH))
+				if(linkURL != null && 0 < linkURL.Length && txButtonOrigin != null && NGG.Button(NGGUI.LAYOUT.LayoutCT, new Rect(-374f, 487f, 242f, 85f), txButtonOrigin, ratioH))
 				{
 						print("url = " + linkURL);
 						Application.OpenURL(linkURL);
 						PlayBtSound();
 				}
-				if(JALDERA.Button(NGGUI.LAYOUT.LayoutCT, new Rect(-293f, 570f, 242f, 85f), txButtonEspresso, ratioH))
+				if(NGG.Button(NGGUI.LAYOUT.LayoutCT, new Rect(-293f, 570f, 242f, 85f), txButtonEspresso, ratioH))
 				{
 						gui.SetMode(MainGUI.GUIMode.GARAGE);
 						print("totalTrophy = " + totalTrophy);
 				}
-				JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(300+115+2-2, 673-105f, 454, 103), txMainButtonBG);
-				if (JALDERA.Button(NGGUI.LAYOUT.LayoutCT, new Rect(321f, 570f, 242f, 88f), txButtonOption, ratioH))
+				NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(300+115+2-2, 673-105f, 454, 103), txMainButtonBG);
+				if (NGG.Button(NGGUI.LAYOUT.LayoutCT, new Rect(321f, 570f, 242f, 88f), txButtonOption, ratioH))
 				{
 						gui.SetMode(MainGUI.GUIMode.OPTION);
 						PlayBtSound();
 				}
-				JALDERA.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(507f, 594f, 73f, 25f), txCreditButton);
-				if (JALDERA.Button(NGGUI.LAYOUT.LayoutCT, new Rect(520f, 594f, 100, 50), null, ratioH))
+				NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutCT, new Rect(507f, 594f, 73f, 25f), txCreditButton);
+				if (NGG.Button(NGGUI.LAYOUT.LayoutCT, new Rect(520f, 594f, 100, 50), null, ratioH))
 				{
 						gui.SetMode(MainGUI.GUIMode.CREDIT);
 				}
 				string chinaVersion = "Prefabs/ChinaVersion";
 				if (null == Resources.Load(chinaVersion))
 				{
-						if (JALDERA.Button(NGGUI.LAYOUT.LayoutCT, new Rect(544f, 494f, 67f, 67f), txFacebook, ratioH))
+						if (NGG.Button(NGGUI.LAYOUT.LayoutCT, new Rect(544f, 494f, 67f, 67f), txFacebook, ratioH))
 						{
 								Application.OpenURL("https://www.facebook.com/examplegamepage");
 						}
 				}
 				GUIStyle s = new GUIStyle();
 				s.normal.textColor = Color.white;
-				JALDERA.Label(NGGUI.LAYOUT.LayoutLB, new Rect(10, -280, 200, 300), "Ver." + gui.GetVersion(), s);		
+				NGG.Label(NGGUI.LAYOUT.LayoutLB, new Rect(10, -280, 200, 300), "Ver." + gui.GetVersion(), s);		
 		}
 
 		public void ShowDownloadPopup()
@@ -490,10 +490,10 @@ public class GUIMenu : MonoBehaviour
 				float ratio = abm.GetDownloadRatio();
 				if(0f < ratio && ratio < 1f)
 				{
-						Rect rtPopup = JALDERA.Layout(NGGUI.LAYOUT.LayoutCC, JALDERA.RectByScale(0f, 0f, 451f, 127f, ratioH));
-						Rect rect = JALDERA.Layout(NGGUI.LAYOUT.LayoutLT, JALDERA.RectByScale(28f, 82f, 395f * ratio, 19f, ratioH));
-						JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutLT, rtPopup, txDownloadBG);
-						JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutLT, JALDERA.RectAdd(rect, new Rect(rtPopup.x, rtPopup.y, 0f, 0f)), txDownloadBar);
+						Rect rtPopup = NGG.Layout(NGGUI.LAYOUT.LayoutCC, NGG.RectByScale(0f, 0f, 451f, 127f, ratioH));
+						Rect rect = NGG.Layout(NGGUI.LAYOUT.LayoutLT, NGG.RectByScale(28f, 82f, 395f * ratio, 19f, ratioH));
+						NGG.DrawTexture(NGGUI.LAYOUT.LayoutLT, rtPopup, txDownloadBG);
+						NGG.DrawTexture(NGGUI.LAYOUT.LayoutLT, NGG.RectAdd(rect, new Rect(rtPopup.x, rtPopup.y, 0f, 0f)), txDownloadBar);
 				}
 		}
 		public string GetThemeName(int themeNumber)
@@ -572,7 +572,7 @@ public class GUIMenu : MonoBehaviour
 				{
 						Texture tx = txThemePage[0];
 						if(currPage == dx + 1) tx = txThemePage[1];
-						JALDERA.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(startArrowX + w * dx, 728f, 12f, 12f), tx, ratioH);
+						NGG.DrawTexture(NGGUI.LAYOUT.LayoutCT, new Rect(startArrowX + w * dx, 728f, 12f, 12f), tx, ratioH);
 				}
 		}
 
@@ -758,7 +758,7 @@ public class GUIMenu : MonoBehaviour
 				txThemePage = new Texture[2];
 				gui.LoadTextures(txThemePage, 2, "ThemePage");
 
-				Rect bttnRect = JALDERA.Layout(NGGUI.LAYOUT.LayoutCT, JALDERA.RectByScale(0f, 480f, 208f, 226f, ratioH));
+				Rect bttnRect = NGG.Layout(NGGUI.LAYOUT.LayoutCT, NGG.RectByScale(0f, 480f, 208f, 226f, ratioH));
 				sbStart = new Sprite("Start/bttn-startN_{0:00000}", 44, bttnRect, 30f);
 				sbStart.Show(true);
 

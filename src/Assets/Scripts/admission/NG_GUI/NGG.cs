@@ -95,5 +95,3 @@ public class NGG
 		LabelRatio(layout, rect, text, gs, shadowColor);
 	}
 }
-
-public class JALDERA : NGG {}
