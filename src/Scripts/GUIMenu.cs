@@ -603,7 +603,7 @@ public class GUIMenu : MonoBehaviour
 				int[] a = new int[gc.GetMaxStage(theme)];
 				for (int i = 0; i < gc.GetMaxStage(theme); i++)
 				{
-						int num = (theme - 1) * 5 + i + 1;
+						int num = (theme - 1) * MaxStageInTheme + i + 1;
 						l[i] = gc.GetLapTime(num);
 						a[i] = gc.GetAward(num);
 				}
@@ -669,7 +669,7 @@ public class GUIMenu : MonoBehaviour
 				abm = this.GetComponent(typeof(AssetBundleManager)) as AssetBundleManager;
 
 				GameController gc = GetComponent<GameController>();
-				themeSize = gc.GetMaxStage() / 5;
+				themeSize = gc.GetMaxStage() / MaxStageInTheme;
 				themeTitleSize = 7;
 
 				clearStage = PlayerPrefs.GetInt("ClearStage");
