@@ -116,7 +116,7 @@ public class AssetBundleManager : MonoBehaviour {
 		System.IO.FileStream fs = new System.IO.FileStream(path, System.IO.FileMode.Create);
 		
 		fs.Seek(0, System.IO.SeekOrigin.Begin);
-		fs.Write(byteData, 0,(int)byteData.Length);
+		fs.Write(byteData, 0, byteData.Length);
 		fs.Close();
 	}
 

@@ -393,12 +393,6 @@ public class GUIGame : MonoBehaviour
 		var layout = (handlerLeft) ? NG.NGGUI.LAYOUT.LayoutRB : NG.NGGUI.LAYOUT.LayoutLB;
 		NGG.DrawTextureRatio(layout, rtBooster, txIconBooster, false); 
 		
-		var gsBoosterXBlack = new GUIStyle(this.gsBoosterX);
-		gsBoosterXBlack.normal.textColor = Color.black;
-		
-		var gsBoosterCountBlack = new GUIStyle(this.gsBoosterCount);
-		gsBoosterCountBlack.normal.textColor = Color.black;
-		
 		if (showBoosterTip && 0 < boosterCount)
 		{
 			if (handlerLeft)
