@@ -282,8 +282,8 @@ public class MainGUI : MonoBehaviour {
 	}
 
 	public void DrawTime( int centisecond, Rect rect, NG.NGGUI.LAYOUT layout ){
-		long h = centisecond/100/60;
-		long m = centisecond/100%60;
+		long m = centisecond/100/60;
+		long s = centisecond/100%60;
 		long c = centisecond%100; // 센티초
 		
 		int colonWidth = (int)(rect.width * 0.3f);
@@ -292,13 +292,13 @@ public class MainGUI : MonoBehaviour {
 			add = -rect.width/2 + colonWidth/2;
 		}
 		int colonSpace = 2;
-		NGG.DrawTexture( layout, new Rect( rect.x, rect.y, rect.width, rect.height ), GetTimeTexture( h/10), ratioH );
-		NGG.DrawTexture( layout, new Rect( rect.x + rect.width + colonSpace, rect.y, rect.width, rect.height ), GetTimeTexture( h%10 ), ratioH );
+		NGG.DrawTexture( layout, new Rect( rect.x, rect.y, rect.width, rect.height ), GetTimeTexture( m/10), ratioH );
+		NGG.DrawTexture( layout, new Rect( rect.x + rect.width + colonSpace, rect.y, rect.width, rect.height ), GetTimeTexture( m%10 ), ratioH );
 		
 		NGG.DrawTexture( layout, new Rect( rect.x + rect.width * 2 + colonSpace * 2 + add, rect.y, colonWidth, rect.height ), txTimeColon, ratioH );
 
-		NGG.DrawTexture( layout, new Rect( rect.x + rect.width * 2 + colonWidth + colonSpace * 3, rect.y, rect.width, rect.height ), GetTimeTexture( m/10), ratioH );
-		NGG.DrawTexture( layout, new Rect( rect.x + rect.width * 3 + colonWidth + colonSpace * 4, rect.y, rect.width, rect.height ), GetTimeTexture( m%10), ratioH );
+		NGG.DrawTexture( layout, new Rect( rect.x + rect.width * 2 + colonWidth + colonSpace * 3, rect.y, rect.width, rect.height ), GetTimeTexture( s/10), ratioH );
+		NGG.DrawTexture( layout, new Rect( rect.x + rect.width * 3 + colonWidth + colonSpace * 4, rect.y, rect.width, rect.height ), GetTimeTexture( s%10), ratioH );
 
 		NGG.DrawTexture( layout, new Rect( rect.x + rect.width * 4 + colonWidth + colonSpace * 5 + add, rect.y, colonWidth, rect.height ), txTimeColon, ratioH );
 
@@ -335,12 +335,12 @@ public class MainGUI : MonoBehaviour {
 			int index = i+1;
 			string key = "Theme" + index;
 
-			string xmlData = cdm.GetData( key );
+			string configValue = cdm.GetData( key );
 
 			int cv = PlayerPrefs.GetInt( key );
 			int nv = 0;
-			if( 0 < xmlData.Length ){
-				nv = int.Parse( cdm.GetData( key ) );
+			if( 0 < configValue.Length ){
+				nv = int.Parse( configValue );
 			}
 
 			if( 0 < cv && cv < nv ){
